@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -10,10 +11,15 @@ public class Logger : MonoBehaviour {
 
     private static event LogEvent OnLogUpdateEvent;
 
+    private const int DisplayLineCount = 5;
+    private readonly List<string> _displayLines = new List<string>();
+    private TextMesh _logText;
+
     private void Awake() {
         GameObject g = new GameObject("LogDisplay");
         g.transform.parent = this.transform;
         g.transform.localPosition = Position;
+        _logText = g.AddComponent<TextMesh>();
         OnLogUpdateEvent += LogDisplay_OnDisplayLogUpdateEvent;
     }
 
@@ -22,6 +28,10 @@ public class Logger : MonoBehaviour {
     }
 
     private void LogDisplay_OnDisplayLogUpdateEvent(object message) {
+        _displayLines.Add(Convert.ToString(message));
+        if (_displayLines.Count > DisplayLineCount)
+            _displayLines.RemoveAt(0);
+        _logText.text = string.Join("\n", _displayLines);
     }
 
     public static void Log(object message) {

@@ -4,20 +4,21 @@ using System;
 /// CoreManager uses this enum
 /// </summary>
 public enum GameState {
-    ReadyGame,
-    CloseGame,
-    PauseGame,
-    ResumeGame,
-    StartGame
+    MainMenu,
+    Loading,
+    Ingame,
+    Crashed,
+    OptionMenu,
+    ReachToHalfway
 }
 
 /// <summary>
-/// TouchReceiver and TouchManager uses this enum
+/// InputManager and UI_BaseClass use this enum
 /// </summary>
 public enum MouseOrTouchType {
-    TouchOrMouseDown,
-    DetouchOrMouseUp,
-    TouchingOrHold,
+    Down,
+    Up,
+    Stay,
     Cancel
 }
 

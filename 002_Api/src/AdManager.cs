@@ -160,6 +160,10 @@ public partial class AdManager : MonoBehaviour {
 		void DisplayVideoAd(bool force, VideoAdFinishedEvent _onVideoAdFinished);
 	}
 
+	public interface IBannerAdInterface
+	{
+	}
+
 	/// <summary>
 	/// SDK events only set volatile flags. Update acts on them, so coroutines and OnClose run from
 	/// Unity's main loop.
@@ -392,4 +396,9 @@ public partial class AdManager : MonoBehaviour {
 	}
 
 	private static bool admobInited = false;
+}
+
+public enum AdTypes {
+    Admob,
+    Adcolony,
 }

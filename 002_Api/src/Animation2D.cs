@@ -101,7 +101,7 @@ public class Animation2D : MonoBehaviour
         }
     }
 
-    public void Play(int animIndex)
+    public void Play(int animIndex = 0)
     {
         _currentAnimIndex = animIndex;
     	_currentFrameIndex = 0;

@@ -37,7 +37,7 @@ public class Bullet : PauseableObject
 	{
 		base.onGameState (state); 
 		switch (state) {
-			case GameState.ready:
+			case GameState.Loading:
 				MySpriteRenderer.enabled = true;
 				ResetBullet ();
 				break;

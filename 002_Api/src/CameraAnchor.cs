@@ -47,3 +47,15 @@ public class CameraAnchor : MonoBehaviour
 		}
 	}
 }
+
+public enum Anchors {
+    UpperLeft,
+    UpperCenter,
+    UpperRight,
+    MiddleLeft,
+    MiddleCenter,
+    MiddleRight,
+    LowerLeft,
+    LowerCenter,
+    LowerRight,
+}

@@ -17,7 +17,7 @@ public class ConfirmBox : MonoBehaviour {
 	/// <summary>
 	/// The negative button shows only for a non-empty text. Input stays off until OnClick.
 	/// </summary>
-	public void ShowConfirm(string mainTextString, string positiveButtonTextString, Action<bool> onClick, string negetiveButtonTextString = null) {
+	public void ShowConfirm(string mainTextString, string positiveButtonTextString, Action<bool> onClick = null, string negetiveButtonTextString = null) {
 		mainText.text = mainTextString;
 		positiveButtonText.text = positiveButtonTextString;
 		this.onClick = onClick;

@@ -97,7 +97,7 @@ public class Fighter : PauseableObject {
 		base.onGameState (state);
 		switch (state) {
 
-		case GameState.GamePrepare:
+		case GameState.Loading:
 			_isCrashed=false;
 			MyBullet.ResetBullet();
 			_transform.localPosition = _resetPos;
@@ -112,7 +112,7 @@ public class Fighter : PauseableObject {
 			SetOverFuel(null);
 			break;
 
-		case GameState.GameRunning:
+		case GameState.Ingame:
 			calibrate();
 			_engineAudioIndex=AudioManager.Instance.PlaySFX(1,0.6f);
 			enabled = true;
@@ -282,8 +282,8 @@ public class Fighter : PauseableObject {
 	}
 
 	public void OnFire(){
-		if (CoreManager.Instance.CurrentState == GameState.GamePrepare) {
-			CoreManager.Instance.SetState(GameState.GameRunning);
+		if (CoreManager.Instance.CurrentState == GameState.Loading) {
+			CoreManager.Instance.SetState(GameState.Ingame);
 		}
 		if (!MyBullet.enabled) {
 			MyBullet.Fire();

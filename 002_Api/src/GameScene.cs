@@ -59,7 +59,7 @@ public class GameScene : MonoBehaviour {
       ContinueBtnObj.SetActive(false);
     }
     GameOverMenuObj.SetActive(false);
-    if (PortalManager.MyPortal == PortalNames.Tapsell || PortalManager.MyPortal== PortalNames.CLoud_English)
+    if (PortalManager.MyPortal == PortalNames.Bazaar || PortalManager.MyPortal== PortalNames.PlayBazaar)
     {
       foreach (GameObject obj in EnglishObjArr)
       {
@@ -142,7 +142,7 @@ public class GameScene : MonoBehaviour {
 					AutoFireObj.SetActive (false);
         	HideVideoBtn();
         break;
-			case GameState.Pause:
+			case GameState.OptionMenu:
       			if (AdManager.Instance.IsVideoAvailable())
 			        {
 			          ShowVideoBtn();
@@ -155,7 +155,7 @@ public class GameScene : MonoBehaviour {
 			PauseBtnObj.SetActive(true);
 			AutoFireObj.SetActive (true);
         break;
-			case GameState.Menu:
+			case GameState.MainMenu:
         HideVideoBtn();
         break;
     }
@@ -358,6 +358,14 @@ public void showAd()
   
 	public void ShowVideoBtn()
   {
+    if (!_showingVideoBtn)
+    {
+      _showingVideoBtn = true;
+      VideoBtnObj.SetActive(true);
+      VideoBtnTapMeObj.SetActive(true);
+      VideoBtnTextRenderer.enabled = _videoBtnFrameSpr.enabled = true;
+      WaitManager.Instance.Wait(VideoBtnBlinkDuration, videoBtnBlink, ++_videoBtnBlinkCount);
+    }
   }
 
   public void HideVideoBtn()
@@ -476,4 +484,11 @@ public void showAd()
         mainMenuObj.SetActive(active);
     }
     #endregion
+}
+
+public enum Tags {
+    ViewArea,
+    Wall,
+    HitObject,
+    Fuel,
 }

@@ -32,7 +32,7 @@ public abstract class HitObject : PauseableObject {
 			private void OnMouseOrTouchEvent (Collider2D collider2D, MouseOrTouchEvent mouseOrTouchEvent)
 			{
 					if (ShopManager.Instance.IsItemEnabled (ShopItems.TouchKill) && enabled == true && collider2D == _collider2D) {
-							if (mouseOrTouchEvent.type == MouseOrTouchType.Down || mouseOrTouchEvent.type == MouseOrTouchType.Hold) {
+							if (mouseOrTouchEvent.type == MouseOrTouchType.Down || mouseOrTouchEvent.type == MouseOrTouchType.Stay) {
 									if(CoreManager.Instance.CurrentState==GameState.Loading)
 									{
 										CoreManager.Instance.SetState(GameState.Ingame);

@@ -71,7 +71,7 @@ public class MapManager : MonoBehaviour
     {
         switch (tState)
         {
-            case GameState.NEWGAME:
+            case GameState.Loading:
                 GameCameraTr.position = _gameCameraResetPos;
                 if (_nextMapTr == null)
                 {

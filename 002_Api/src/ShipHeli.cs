@@ -11,14 +11,14 @@ public class ShipHeli : HitObject
 	public override void onGameState(GameState tState)
 	{
 		base.onGameState(tState);
-		if(tState == GameState.TICK){
+		if(tState == GameState.Ingame){
 			if(Speed <= 0.0f || !_isInViewArea){
 				return;
 			}
 			WaitManager.Instance.Wait(Random.Range(0.0f, GameScene.Instance.MaxEnemyMoveDelay), startMove, ++_startMoveCount);
 			return;
 		}
-		if(tState == GameState.NEWGAME){
+		if(tState == GameState.Loading){
 			_transform.localPosition = _resetPos;
 			setDir(_isRightOnStart);
 			_isMoving = false;
@@ -52,7 +52,7 @@ public class ShipHeli : HitObject
 				_animation2D.Play();
 			}
 			enabled = _isInViewArea = true;
-			if(CoreManager.Instance.CurrentState != GameState.NEWGAME && Speed > 0.0f){
+			if(CoreManager.Instance.CurrentState != GameState.Loading && Speed > 0.0f){
 				WaitManager.Instance.Wait(Random.Range(0.0f, GameScene.Instance.MaxEnemyMoveDelay), startMove, ++_startMoveCount);
 			}
 			return;

@@ -87,10 +87,10 @@ public class ShopManager : MonoBehaviour
 	{
 		_reference = this;
 		CoinsCount = CoinsCount; //Load from preferences
-		if(PortalManager.MyPortal == PortalNames.GooglePlay){
+		if(PortalManager.MyPortal == PortalNames.Play){
 			PurchaseAreaObj.SetActive(false);
 		}
-        if (PortalManager.MyPortal != PortalNames.AppStore)
+        if (PortalManager.MyPortal != PortalNames.Apple)
         {
             RestorePurchasesBtnObj.SetActive(false);
         }
@@ -138,7 +138,7 @@ public class ShopManager : MonoBehaviour
 			}
 		}
 		if(GameScene.Instance.LastRatedBundleVersion >= PortalManager.Instance.BundleVersionCode 
-		|| (PortalManager.MyPortal == PortalNames.AppStore && (int)(System.DateTime.Now.Ticks / 864000000000) < PortalManager.Instance.AppleReleaseDay))
+		|| (PortalManager.MyPortal == PortalNames.Apple && (int)(System.DateTime.Now.Ticks / 864000000000) < PortalManager.Instance.AppleReleaseDay))
 		{
 			RateBtnObj.SetActive(false);
 		}
@@ -147,7 +147,7 @@ public class ShopManager : MonoBehaviour
 			CoinsCount += 300;
 		}
 		//----------------
-		if(PortalManager.MyPortal == PortalNames.Amazon){
+		if(PortalManager.MyPortal == PortalNames.Bazaar){
 			VideoAdBtnObj.SetActive(false);
 		}
 	}
@@ -288,4 +288,22 @@ public class ShopManager : MonoBehaviour
 		get { return PlayerPrefs.GetInt("RemoveAds", 0) == 1; }
 		set { PlayerPrefs.SetInt("RemoveAds", value ? 1 : 0); }
 	}
+}
+
+public enum ShopItems {
+    TouchKill,
+    SpeedX2,
+    FuelX2,
+    NoGround,
+    NoFuelCrash,
+    MultiCrash,
+    HouseTreeCrash,
+    StartWith4,
+    YellowFlag,
+}
+
+public enum ShopItemStates {
+    NotPurchased,
+    Purchased_Disabled,
+    Purchased_Enabled,
 }

@@ -1,13 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public enum MouseOrTouchType{
-	Began,
-	Ended,
-	Moving,
-	Canceled
-}
-
 public abstract class UI_BaseClass : MonoBehaviour
 {
 	public int Id;
@@ -48,8 +41,8 @@ public abstract class UI_BaseClass : MonoBehaviour
 	{
 		yield return null;
 		if(_cancel){
-			if(_cancelEvent.type == MouseOrTouchType.Began || _cancelEvent.type == MouseOrTouchType.Moving){
-				_cancelEvent.type = MouseOrTouchType.Canceled;
+			if(_cancelEvent.type == MouseOrTouchType.Down || _cancelEvent.type == MouseOrTouchType.Stay){
+				_cancelEvent.type = MouseOrTouchType.Cancel;
 				OnMouseOrTouchSimpleEvent(_cancelEvent);
 			}
 		}

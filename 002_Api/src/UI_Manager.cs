@@ -63,7 +63,7 @@ public class UI_Manager : MonoBehaviour
             case 0://Do nothing
                 break;
             case 1://Continue
-                CoreManager.Instance.SetState(GameState.Startgame);
+                CoreManager.Instance.SetState(GameState.Loading);
                 GameScene.Instance.GameOverMenuObj.SetActive(false);
                 AudioManager.Instance.PlaySFX(10, 1f);
                 break;
@@ -103,8 +103,8 @@ public class UI_Manager : MonoBehaviour
         {
             switch (CoreManager.Instance.CurrentState)
             {
-                case GameState.Play:
-                case GameState.LoadLevel:
+                case GameState.Ingame:
+                case GameState.Loading:
                     // Escape during play or loading opens the pause menu.
                     pauseResume(true);
                     break;
@@ -243,7 +243,7 @@ public class UI_Manager : MonoBehaviour
         }
         else//Change to play
         {
-            CoreManager.Instance.SetState(GameState.Play);
+            CoreManager.Instance.SetState(GameState.Ingame);
             GameScene.Instance.SetActiveMainMenu(false);
         }
     }
@@ -355,7 +355,7 @@ public class UI_Manager : MonoBehaviour
         }
         else
         {
-            if (CoreManager.Instance.CurrentState == GameState.LoadLevel || CoreManager.Instance.CurrentState == GameState.Play)
+            if (CoreManager.Instance.CurrentState == GameState.Loading || CoreManager.Instance.CurrentState == GameState.Ingame)
             {
                 pauseResume(true);
             }
@@ -439,7 +439,7 @@ public class UI_Manager : MonoBehaviour
                     // settings open first with a Continue button.
                     if (CoreManager.Instance.CurrentState == GameState.OptionMenu)
                     {
-                        CoreManager.Instance.SetState(GameState.Startgame);
+                        CoreManager.Instance.SetState(GameState.Loading);
                     }
                     else
                     {
@@ -561,7 +561,7 @@ public class UI_Manager : MonoBehaviour
                     // only closes settings.
                     if (UI_Object.SecondId == 0)//return to game
                     {
-                        CoreManager.Instance.SetState(GameState.Startgame);
+                        CoreManager.Instance.SetState(GameState.Loading);
                     }
                     else if (UI_Object.SecondId == 1)//return to main menu
                     {
@@ -627,7 +627,7 @@ public class UI_Manager : MonoBehaviour
                 {
                     newGameShareCodes();
                     GameScene.Instance.GameOverMenuObj.SetActive(false);
-                    CoreManager.Instance.SetState(GameState.Startgame);
+                    CoreManager.Instance.SetState(GameState.Loading);
                     AudioManager.Instance.PlaySFX(8, 1f);
                 }
                 break;
@@ -931,7 +931,7 @@ public class UI_Manager : MonoBehaviour
                     GameScene.Instance.SettingsMenuObj.SetActive(false);
                     if (UI_Object.SecondId == 0)//return to game
                     {
-                        CoreManager.Instance.SetState(GameState.Startgame);
+                        CoreManager.Instance.SetState(GameState.Loading);
                     }
                     else if (UI_Object.SecondId == 1)//return to main menu
                     {
@@ -957,4 +957,10 @@ public class UI_Manager : MonoBehaviour
     /// </summary>
     Vector3 _retroControlPointPos;
     ShopBackPlace _shopBackPlace;
+}
+
+public enum ShopBackPlace {
+    MainMenu,
+    SettingsMenu,
+    GameOverMenu,
 }
