@@ -69,11 +69,7 @@ public class InputManager : MonoBehaviour {
     }
 
     private void collect(Vector3 screenPos, MouseOrTouchType type, int index) {
-        if (InputCamerasArr == null)
-            return;
         foreach (Camera cam in InputCamerasArr) {
-            if (cam == null)
-                continue;
             Vector2 worldPos = cam.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, 0));
             foreach (Collider2D c in Physics2D.OverlapPointAll(worldPos)) {
                 MouseOrTouchEvent e = new MouseOrTouchEvent();

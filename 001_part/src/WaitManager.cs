@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -41,13 +40,7 @@ public class WaitManager : MonoBehaviour {
             }
         }
         foreach (TimeLimit limit in _due) {
-            if (limit.finished == null)
-                continue;
-            try {
-                limit.finished(limit.count);
-            } catch (Exception e) {
-                Debug.LogError(e);
-            }
+            limit.finished(limit.count);
         }
         _due.Clear();
     }

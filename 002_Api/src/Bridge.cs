@@ -45,6 +45,7 @@ public class Bridge : HitObject {
         GameScene.Instance.CrashPool.Ready(_rightCrashPos, Quaternion.identity, CoreManager.Vector3One);
         MapManager.Instance.LoadAsyncMaps();
         GameScene.Instance.LastScore = GameScene.Instance.Score;
+        gameObject.SetActive(false);
     }
 
 	protected override void OnTouch (Collider2D collider2D)

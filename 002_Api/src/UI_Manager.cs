@@ -647,7 +647,7 @@ public class UI_Manager : MonoBehaviour
                     beforeText, (b) =>
                    {
                        // Both answers start a video, so the box offers no way to decline.
-                       StartCoroutine(iShowAd(b ? 3 : 4));//3 for 1 life and 4 for some coins
+                       StartCoroutine(iShowAd(b ? 4 : 3));//4 for some coins and 3 for 1 life
                    }, "1 EXTRA JET");
 
                     AudioManager.Instance.PlaySFX(8, 1f);

@@ -16,26 +16,17 @@ namespace AdColony
 #pragma warning restore CS0067
 
         /// <summary>
-        /// The app id passed to Configure, null before it is called.
-        /// </summary>
-        public static string AppId { get; private set; }
-
-        /// <summary>
         /// Completes at once with a zone for each non-empty zone id.
         /// </summary>
         public static void Configure(string appId, AppOptions appOptions, params string[] zoneIds)
         {
-            AppId = appId;
             List<Zone> zones = new List<Zone>();
-            if (zoneIds != null)
+            foreach (string zoneId in zoneIds)
             {
-                foreach (string zoneId in zoneIds)
-                {
-                    if (!string.IsNullOrEmpty(zoneId))
-                        zones.Add(new Zone(zoneId));
-                }
+                if (!string.IsNullOrEmpty(zoneId))
+                    zones.Add(new Zone(zoneId));
             }
-            raise(OnConfigurationCompleted, zones);
+            OnConfigurationCompleted?.Invoke(zones);
         }
 
         /// <summary>
@@ -44,9 +35,9 @@ namespace AdColony
         public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)
         {
             if (string.IsNullOrEmpty(zoneId))
-                raise(OnRequestInterstitialFailedWithZone, zoneId);
+                OnRequestInterstitialFailedWithZone?.Invoke(zoneId);
             else
-                raise(OnRequestInterstitial, new InterstitialAd(zoneId));
+                OnRequestInterstitial?.Invoke(new InterstitialAd(zoneId));
         }
 
         /// <summary>
@@ -58,29 +49,8 @@ namespace AdColony
                 return;
             ad.Shown = true;
             UnityEngine.Debug.Log("Ad: AdColony video shown (" + ad.ZoneId + ")");
-            raise(OnOpened, ad);
-            raise(OnClosed, ad);
-        }
-
-        /// <summary>
-        /// The events are static and outlive the objects that listen, so each listener is called on
-        /// its own: one that throws is logged and the others still hear.
-        /// </summary>
-        private static void raise<T>(Action<T> handlers, T arg)
-        {
-            if (handlers == null)
-                return;
-            foreach (Action<T> handler in handlers.GetInvocationList())
-            {
-                try
-                {
-                    handler(arg);
-                }
-                catch (Exception e)
-                {
-                    UnityEngine.Debug.LogError(e);
-                }
-            }
+            OnOpened?.Invoke(ad);
+            OnClosed?.Invoke(ad);
         }
     }
 
