@@ -615,6 +615,7 @@ public class UI_Manager : MonoBehaviour
                 if (mouseOrTouchEvent.type == MouseOrTouchType.Up)
                 {
                     GameScene.Instance.GameOverMenuObj.SetActive(false);
+                    CoreManager.Instance.SetState(GameState.MainMenu);
                     GameScene.Instance.SetActiveMainMenu(true);
                     GameScene.Instance.ContinueBtnObj.SetActive(false);
                     AudioManager.Instance.PlaySFX(8, 1f);
