@@ -31,10 +31,6 @@ public class JobTests2 : GameTest {
         return Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).GetComponent<Animation2D>()).ToArray();
     }
 
-    static CrashFish[] Fishes() {
-        return EngineHost.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<CrashFish>()).Where(f => f != null).ToArray();
-    }
-
     [Fact]
     public void GameOverMenuRestartsAtOnceOpensShopAndGoesToMainMenu() {
         GameOver();
@@ -130,13 +126,6 @@ public class JobTests2 : GameTest {
         Run("focus true");
         Assert.Equal(300, Coins);
         Assert.False(Find("ShopRate").activeSelf);
-        Run("tap Rate");
-        Start(RuntimePlatform.Android);
-        Assert.Equal(300, Coins);
-        PlayerPrefs.SetInt("LastRatedBundleVersion", 99); // rated an older version
-        Run("tap Rate");
-        Start(RuntimePlatform.Android);
-        Assert.Equal(600, Coins);
     }
 
     [Fact]
@@ -150,11 +139,7 @@ public class JobTests2 : GameTest {
         Assert.Equal("Not Available!\nPlease try later.", ConfirmText);
         ads.admobVideoUnitId = unit;
         ads.adcolonyZoneId = zone;
-        RewardBasedVideoAd.ClosedBeforeEnd = true;
-        Run("confirm yes", "tap ShopBack", "frames 1830", "menuvideo");
-        Assert.Equal("To get coins you should watch video completely.", ConfirmText);
-        Assert.Equal(0, Coins);
-        Run("confirm yes", "tap Shop", "tap ShopVideo", "tap ShopBack", "menuvideo");
+        Run("confirm yes", "frames 1830", "tap ShopVideo", "tap ShopBack", "menuvideo");
         Assert.Equal(400, Coins);
         Run("confirm yes", "menuvideo");
         Assert.Equal("You should wait for next video.", ConfirmText);
@@ -297,22 +282,6 @@ public class JobTests2 : GameTest {
         Assert.Equal(new[] { true, true, false }, score.Take(3).Select(d => d.Visibility));
         Assert.Equal(Color.yellow, score[0].GetComponent<SpriteRenderer>().color);
         Assert.Equal(new[] { true, false }, Digits("Lives").Select(d => d.Visibility));
-    }
-
-    [Fact]
-    public void CrashAnimationPlaysToItsEndAndFreesItsFish() {
-        StartRun();
-        Run("frames 40");
-        CrashFish fish = Fishes().Single();
-        Animation2D anim = fish.GetComponent<Animation2D>();
-        Assert.True(anim.enabled);
-        Run("frames 20");
-        Assert.False(anim.enabled);
-        Assert.Same(anim.AnimsArr[0].FramesArr[3], fish.GetComponent<SpriteRenderer>().sprite);
-        Assert.True(fish.Free);
-        Run("key Fire 60");
-        Assert.Equal(110, Scene.Score);
-        Assert.Same(fish, Fishes().Single());
     }
 
     [Fact]

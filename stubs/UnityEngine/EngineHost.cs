@@ -119,10 +119,6 @@ namespace UnityEngine {
         public static void SetAxis(string name, float value) { Input.axes[name] = value; }
         public static void SetAcceleration(Vector3 value) { Input.accelerationField = value; }
         public static void SetTouches(params Touch[] touches) { Input.touchesField = touches; }
-        public static void SetMouse(Vector2 position, bool held) {
-            Input.mousePositionField = position;
-            Input.Set("mouse0", held);
-        }
 
         public static void SendMessageToAll(string method, object arg) {
             foreach (MonoBehaviour b in _behaviours.ToArray())

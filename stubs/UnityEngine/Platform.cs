@@ -16,7 +16,7 @@ namespace UnityEngine {
         public static float time { get { return _frameCount / 60f; } }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
@@ -68,7 +68,6 @@ namespace UnityEngine {
             return _releasedAt.TryGetValue(name, out at) && at == Time.frameCount;
         }
 
-        public static bool GetKey(KeyCode key) { return held("key:" + key); }
         public static bool GetKeyDown(KeyCode key) { return down("key:" + key); }
         public static bool GetButton(string name) { return held(name); }
         public static bool GetButtonDown(string name) { return down(name); }
@@ -81,7 +80,6 @@ namespace UnityEngine {
         public static Vector3 acceleration { get { return accelerationField; } }
         public static int touchCount { get { return touchesField.Length; } }
         public static Touch GetTouch(int index) { return touchesField[index]; }
-        public static Touch[] touches { get { return (Touch[])touchesField.Clone(); } }
         public static Vector3 mousePosition { get { return mousePositionField; } }
         public static bool GetMouseButton(int button) { return held("mouse" + button); }
         public static bool GetMouseButtonDown(int button) { return down("mouse" + button); }
