@@ -13,7 +13,6 @@ namespace GoogleMobileAds.Api
 
         private readonly string unitId;
         private bool loaded;
-        private bool destroyed;
 
         public InterstitialAd(string unitId)
         {
@@ -25,8 +24,6 @@ namespace GoogleMobileAds.Api
         /// </summary>
         public void LoadAd(AdRequest request)
         {
-            if (destroyed)
-                return;
             if (string.IsNullOrEmpty(unitId))
             {
                 loaded = false;
@@ -39,7 +36,7 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded()
         {
-            return loaded && !destroyed;
+            return loaded;
         }
 
         /// <summary>
@@ -58,7 +55,6 @@ namespace GoogleMobileAds.Api
         public void Destroy()
         {
             loaded = false;
-            destroyed = true;
         }
     }
 }
