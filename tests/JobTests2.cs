@@ -178,6 +178,9 @@ public class JobTests2 : GameTest {
 
     [Fact]
     public void VideoButtonShowsInPlayAndPauseBlinksAndHides() {
+        Run("frames 1", "tap Video");
+        Assert.False(Shown("Video") || Shown("VideoTapMe"));
+        Assert.Contains("Video is not on screen", Printed);
         StartRun();
         Renderer text = Find("VideoText").GetComponent<Renderer>();
         Assert.True(Shown("Video") && Shown("VideoTapMe") && text.enabled);

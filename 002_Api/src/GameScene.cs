@@ -358,7 +358,7 @@ public void showAd()
   
 	public void ShowVideoBtn()
   {
-    if (!_showingVideoBtn)
+    if (!_showingVideoBtn && CoreManager.Instance.CurrentState != GameState.MainMenu)
     {
       _showingVideoBtn = true;
       VideoBtnObj.SetActive(true);
