@@ -98,7 +98,7 @@ public static class Commands {
             EngineHost.Print(obj == null ? "no object named " + name : name + " is not on screen");
             return;
         }
-        Vector2 start = GameScene.Instance.TargetCamera.WorldToScreenPoint(obj.transform.position);
+        Vector2 start = CameraOf(obj).WorldToScreenPoint(obj.transform.position);
         Vector2 move = new Vector2(dx, dy);
         EngineHost.SetTouches(new Touch { fingerId = 0, position = start, phase = TouchPhase.Began });
         EngineHost.Step(1);
@@ -112,8 +112,19 @@ public static class Commands {
     }
 
     static bool OnScreen(GameObject obj) {
-        Vector3 p = GameScene.Instance.TargetCamera.WorldToScreenPoint(obj.transform.position);
+        Vector3 p = CameraOf(obj).WorldToScreenPoint(obj.transform.position);
         return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+    }
+
+    /// <summary>The camera the object is under; the map's objects are seen through the game camera.</summary>
+    static Camera CameraOf(GameObject obj) {
+        for (Transform t = obj.transform; t != null; t = t.parent) {
+            Camera camera = t.GetComponent<Camera>();
+            if (camera != null) {
+                return camera;
+            }
+        }
+        return GameScene.Instance.TargetCamera;
     }
 
     static void Key(string name, int frames) {

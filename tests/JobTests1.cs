@@ -136,6 +136,8 @@ public class JobTests1 : GameTest {
         Run("tilt 0.3 0", "frames 120");
         Assert.Equal(220, X, 1);
         Play(RuntimePlatform.Android, "tap Mode2");
+        (dx, dy) = Moved("hold Stick 30"); // a resting finger: idle speed
+        Assert.True(dx == 0 && System.Math.Abs(dy - 64) < 1);
         (dx, dy) = Moved("hold Stick 30 -60 60");
         Assert.True(dx < 0 && dy > 64);
         Play(RuntimePlatform.Android, "tap Mode1", "tap FixedSpeed");
