@@ -145,7 +145,10 @@ public class JobTests2 : GameTest {
         Assert.Equal("You should wait for next video.", ConfirmText);
         Run("confirm yes");
         StartRun();
-        Run("tap Video", "confirm yes", "frames 40", "tap Video", "confirm no", "frames 40");
+        Run("tap Video", "confirm yes", "frames 40");
+        Assert.Equal(600, Coins);
+        Assert.Equal(3, Scene.LifeCount);
+        Run("tap Video", "confirm no", "frames 40");
         Assert.Equal(600, Coins);
         Assert.Equal(4, Scene.LifeCount);
         Run("tap Continue");
