@@ -11,7 +11,7 @@ public class Bridge : HitObject {
 
     void OnTriggerEnter2D(Collider2D c)
     {
-        if (!(bool)(c))
+        if (!c)
             return;
         if (c.CompareTag(GameScene.Instance.ViewAreaTag))
         {

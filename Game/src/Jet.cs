@@ -48,7 +48,7 @@ public class Jet : HitObject {
 
     void OnTriggerEnter2D(Collider2D c)
     {
-        if (!(bool)(c))
+        if (!c)
             return;
         if (c.CompareTag(GameScene.Instance.ViewAreaTag))
         {

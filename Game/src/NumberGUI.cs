@@ -47,7 +47,7 @@ public class NumberGUI : MonoBehaviour
 		_transform = transform;
 		_digitsArr = new Animation2D[NumberOfDigits];
 		for(int i = 0; i < _digitsArr.Length; ++i){
-			_digitsArr[i] = (Animation2D)Instantiate(DigitPrefab);
+			_digitsArr[i] = Instantiate(DigitPrefab);
 			_digitsArr[i].transform.parent = _transform;
 			_digitsArr[i].transform.localPosition = new Vector3(-i * DigitsOffset, 0.0f, 0.0f);
 			_digitsArr[i].Visibility = false;

@@ -101,11 +101,11 @@ public class ShopManager : MonoBehaviour
 	{
 		for(int i = 0; i < ItemsDateArr.Length; ++i){
 			Transform sr = ItemsDateArr[i].BackSprite.transform;
-			Transform tr = (Transform)Instantiate(CoinPrefab);
+			Transform tr = Instantiate(CoinPrefab);
 			tr.parent = sr.parent;
 			tr.localPosition = CoinPos;
 			ItemsDateArr[i].CoinObj = tr.gameObject;
-			tr = (Transform)Instantiate(CoinTextPrefab);
+			tr = Instantiate(CoinTextPrefab);
 			tr.parent = sr.parent;
 			tr.localPosition = CoinTextPos;
 			tr.GetComponent<TextMesh>().text = ItemsDateArr[i].Price.ToString();

@@ -30,7 +30,6 @@ namespace UnityEngine {
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
-        public static Object Instantiate(Object original) { return EngineHost.Clone(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original); }
         public static void Destroy(Object obj) { EngineHost.QueueDestroy(obj); }
     }
