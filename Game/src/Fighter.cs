@@ -52,7 +52,7 @@ public class Fighter : PauseableObject {
 
 	private float _hValue;
 	private float _vValue;
-	private float _hIdleVerticalSpeed;
+	private float _halfIdleVerticalSpeed;
 	private float _fuelValue;
 	private float _fuelAlarmStartValue;
 	private float _horizontalRestrict;
@@ -82,7 +82,7 @@ public class Fighter : PauseableObject {
 		_animation2D = GetComponent<Animation2D> ();
 		_transform = transform;
 		_resetPos = _transform.localPosition;
-       _hIdleVerticalSpeed = IdleVerticalSpeed / 2;
+       _halfIdleVerticalSpeed = IdleVerticalSpeed / 2;
 		_fuelAlarmStartValue = FuelFullDuration / 4.0f;
     }
 
@@ -154,7 +154,7 @@ public class Fighter : PauseableObject {
 
 		//Analyze the speed in vertical.
 		if(_vValue<0){
-			_speed.y=IdleVerticalSpeed+_vValue*_hIdleVerticalSpeed;
+			_speed.y=IdleVerticalSpeed+_vValue*_halfIdleVerticalSpeed;
 		}else{
 			_speed.y=IdleVerticalSpeed+_vValue*IdleVerticalSpeed*(ShopManager.Instance.IsItemEnabled(ShopItems.SpeedX2)?2:1);
 		}

@@ -77,17 +77,17 @@ public class GameScene : MonoBehaviour {
   void Start () {
 
     CoreManager.Instance.OnGameStateEvent += onGameState;
-    Vector3 cameraMapWorldPos = TargetCamera.ViewportToWorldPoint(new Vector3(1, 1, 0)) - TargetCamera.ViewportToWorldPoint(new Vector3(0, 0, 0));
-    ViewAreaCollider.size = cameraMapWorldPos;
+    Vector3 viewSize = TargetCamera.ViewportToWorldPoint(new Vector3(1, 1, 0)) - TargetCamera.ViewportToWorldPoint(new Vector3(0, 0, 0));
+    ViewAreaCollider.size = viewSize;
 		InputManager.Instance.InputCamerasArr = CamerasArr;
     Transform tr=MapNumberText.transform;
-    tr.localPosition = new Vector3(38 - cameraMapWorldPos.x / 2, tr.localPosition.y, tr.localPosition.z);
+    tr.localPosition = new Vector3(38 - viewSize.x / 2, tr.localPosition.y, tr.localPosition.z);
 		tr=VideoBtnObj.transform;
-    tr.localPosition = new Vector3(104 - cameraMapWorldPos.x / 2, tr.localPosition.y, tr.localPosition.z);
+    tr.localPosition = new Vector3(104 - viewSize.x / 2, tr.localPosition.y, tr.localPosition.z);
     tr = VideoBtnTapMeObj.transform;
-    tr.localPosition = new Vector3(108 - cameraMapWorldPos.x / 2, tr.localPosition.y, tr.localPosition.z);
+    tr.localPosition = new Vector3(108 - viewSize.x / 2, tr.localPosition.y, tr.localPosition.z);
 		tr=AutoFireObj.transform;
-		tr.localPosition = new Vector3(220- cameraMapWorldPos.x / 2, tr.localPosition.y, tr.localPosition.z);
+		tr.localPosition = new Vector3(220- viewSize.x / 2, tr.localPosition.y, tr.localPosition.z);
     PauseBtnObj.SetActive(false);
     _mapNumberObj.SetActive(false);
     AutoFireObj.SetActive (false);
@@ -95,14 +95,14 @@ public class GameScene : MonoBehaviour {
     _retroAreaObj = RetroAreaTr.gameObject;
     _retroAreaObj.SetActive(false);
     _fireBtnTr = FireBtnObj.transform;
-    FireBtnObj.GetComponent<BoxCollider2D>().size = new Vector2(cameraMapWorldPos.x, FireBtnObj.GetComponent<BoxCollider2D>().size.y);
+    FireBtnObj.GetComponent<BoxCollider2D>().size = new Vector2(viewSize.x, FireBtnObj.GetComponent<BoxCollider2D>().size.y);
 
-    _pos0 = new Vector3((cameraMapWorldPos.x / 2) - 160, 0, 0);
-    _pos1 = new Vector3((cameraMapWorldPos.x / 2) - 140, 0, 0);
-    _posLeftSide = new Vector3(-cameraMapWorldPos.x / 2, -100, 0);
-    _posRightSide = new Vector3(cameraMapWorldPos.x / 2, -100, 0);
+    _leftRightControlPos = new Vector3((viewSize.x / 2) - 160, 0, 0);
+    _dpadControlPos = new Vector3((viewSize.x / 2) - 140, 0, 0);
+    _posLeftSide = new Vector3(-viewSize.x / 2, -100, 0);
+    _posRightSide = new Vector3(viewSize.x / 2, -100, 0);
     _posCenter = new Vector3(0, -100, 0);
-    RetroAreaTr.GetComponent<BoxCollider2D>().size = new Vector2(cameraMapWorldPos.x, RetroAreaTr.GetComponent<BoxCollider2D>().size.y);
+    RetroAreaTr.GetComponent<BoxCollider2D>().size = new Vector2(viewSize.x, RetroAreaTr.GetComponent<BoxCollider2D>().size.y);
     FixedSpeed = FixedSpeed;
     FlipControls = FlipControls;
     AutoFireState = AutoFireState;
@@ -419,7 +419,7 @@ public void showAd()
         {
             case 0:
                 _fireBtnTr.localPosition = FlipControls ? (_posLeftSide) : (_posRightSide);
-                LeftRightControlTr.localPosition = FlipControls ? (_pos0) : (-_pos0);
+                LeftRightControlTr.localPosition = FlipControls ? (_leftRightControlPos) : (-_leftRightControlPos);
         Instance.MyFighter.IsVerticalAccEnabled = true;
         FixedSpeed = false;
         FixedSpeedCheckBox.SetActive(false);
@@ -427,7 +427,7 @@ public void showAd()
                 break;
             case 1:
                 _fireBtnTr.localPosition = FlipControls ? (_posLeftSide) : (_posRightSide); ;
-                DpadControlTr.localPosition = FlipControls ? (_pos1) : (-_pos1);
+                DpadControlTr.localPosition = FlipControls ? (_dpadControlPos) : (-_dpadControlPos);
         FixedSpeedCheckBox.SetActive(true);
         FlipControlsCheckBox.SetActive(true);
                 break;
@@ -470,7 +470,7 @@ public void showAd()
     GameObject _mapNumberObj, _retroAreaObj;
     SpriteRenderer _videoBtnFrameSpr;
     Transform _fireBtnTr;
-    Vector3 _posLeftSide, _posRightSide, _posCenter, _pos0, _pos1;
+    Vector3 _posLeftSide, _posRightSide, _posCenter, _leftRightControlPos, _dpadControlPos;
     int _score, _lifeCount, _crashCount, _nextLifeScore, _nextCoinScore, _videoBtnBlinkCount;
     bool _showingVideoBtn;
 	public bool IsMainMenuActive()

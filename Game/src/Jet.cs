@@ -16,9 +16,9 @@ public class Jet : HitObject {
   protected override void Start()
   {
     base.Start();
-    Vector3 cameraMapWorldPos =  Camera.main.ViewportToWorldPoint(new Vector3(1, 1, 0)) - Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0));
-    _xTranslateValue = -(cameraMapWorldPos.x + GetComponent<BoxCollider2D>().size.x);
-    _speed = cameraMapWorldPos.x / PassDuration;
+    Vector3 viewSize =  Camera.main.ViewportToWorldPoint(new Vector3(1, 1, 0)) - Camera.main.ViewportToWorldPoint(new Vector3(0, 0, 0));
+    _xTranslateValue = -(viewSize.x + GetComponent<BoxCollider2D>().size.x);
+    _speed = viewSize.x / PassDuration;
   }
   public override void onGameState(GameState state)
   {

@@ -100,13 +100,13 @@ public class ShopManager : MonoBehaviour
 	void Start()
 	{
 		for(int i = 0; i < ItemsDateArr.Length; ++i){
-			Transform sr = ItemsDateArr[i].BackSprite.transform;
+			Transform backTr = ItemsDateArr[i].BackSprite.transform;
 			Transform tr = Instantiate(CoinPrefab);
-			tr.parent = sr.parent;
+			tr.parent = backTr.parent;
 			tr.localPosition = CoinPos;
 			ItemsDateArr[i].CoinObj = tr.gameObject;
 			tr = Instantiate(CoinTextPrefab);
-			tr.parent = sr.parent;
+			tr.parent = backTr.parent;
 			tr.localPosition = CoinTextPos;
 			tr.GetComponent<TextMesh>().text = ItemsDateArr[i].Price.ToString();
 			ItemsDateArr[i].PriceTextObj  = tr.gameObject;
@@ -116,14 +116,14 @@ public class ShopManager : MonoBehaviour
 		for(int i = 0; i < _itemsEnabledArr.Length; ++i){
 			SetItemState((ShopItems)i, GetItemState((ShopItems)i));
 		}
-		bool flag = true;
+		bool noFlagEnabled = true;
 		for(int i = 0; i < FlagItemsArr.Length; ++i){
 			if(GetItemState(FlagItemsArr[i].Item) == ShopItemStates.Purchased_Enabled){
-				flag = false;
+				noFlagEnabled = false;
 				i = FlagItemsArr.Length;
 			}
 		}
-		if(flag){
+		if(noFlagEnabled){
 			SetItemState(ShopItems.YellowFlag, ShopItemStates.Purchased_Enabled);
 		}
 		FreeCoinsX2 = FreeCoinsX2; //Load from preferences
