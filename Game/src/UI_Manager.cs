@@ -331,10 +331,10 @@ public class UI_Manager : MonoBehaviour
             {
                 if (GameScene.Instance.LastRatedBundleVersion < PortalManager.Instance.BundleVersionCode)
                 {
-                    // Ticks count 100 ns, so 70,000,000 ticks is 7 seconds. The reward is paid
-                    // only when the player returns more than 7 s after opening the rate page, and
-                    // only while this bundle version has not been rewarded yet.
-                    if (System.DateTime.Now.Ticks > _rateOpenedTime + 70000000)
+                    // The reward is paid only when the player returns more than 7 s after
+                    // opening the rate page, and only while this bundle version has not been
+                    // rewarded yet.
+                    if (System.DateTime.Now.Ticks > _rateOpenedTime + 7 * System.TimeSpan.TicksPerSecond)
                     {
                         ShopManager.Instance.CoinsCount += ShopManager.Instance.RateCoins * (ShopManager.Instance.FreeCoinsX2 ? 2 : 1);
                         // Storing the current version code limits the rate reward to one payout
@@ -344,10 +344,10 @@ public class UI_Manager : MonoBehaviour
                         AudioManager.Instance.PlaySFX(9, 1f);
                     }
                 }
-                // 10,000,000 ticks is 1 second. A return within 1 s leaves RateOpend set, so a
-                // later, longer absence can still earn the reward. DateTime.Now follows the local
-                // clock, so changing the device clock shifts both windows.
-                if (System.DateTime.Now.Ticks > _rateOpenedTime + 10000000)
+                // A return within 1 s leaves RateOpend set, so a later, longer absence can still
+                // earn the reward. DateTime.Now follows the local clock, so changing the device
+                // clock shifts both windows.
+                if (System.DateTime.Now.Ticks > _rateOpenedTime + System.TimeSpan.TicksPerSecond)
                 {
                     GameScene.Instance.RateOpend = false;
                 }
